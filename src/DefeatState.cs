@@ -1,0 +1,40 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Media;
+using Microsoft.Xna.Framework.Input;
+
+namespace LD38
+{
+    /// <summary>
+    /// Shown after the player loses; uses the menu assets.
+    /// </summary>
+    public class DefeatState : ScreenState
+    {
+        public DefeatState(StateMachine stateMachine, BundleRetriever assetRetriever, Viewport viewport) : base(stateMachine, assetRetriever, viewport) {
+            assets = assetRetriever("menu");
+        }
+
+        public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
+        {
+            spriteBatch.Begin();
+            // The one-pixel bar image, stretched and tinted black, covers the whole screen.
+            spriteBatch.Draw(assets.GetImage("bar"), new Rectangle(0, 0, viewport.Width, viewport.Height), Color.Black);
+
+            spriteBatch.DrawString(assets.GetFont("arial32"), "Defeat :( Click to continue", new Vector2(10, 10), Color.White);
+            spriteBatch.End();
+        }
+
+        /// <summary>
+        /// Any left click held at the moment of update returns to the menu, so a click that is
+        /// still down on entry leaves at once.
+        /// </summary>
+        public override void Update(GameTime gameTime)
+        {
+            if (Mouse.GetState().LeftButton == ButtonState.Pressed)
+            {
+                stateMachine.Change(new MainMenuState(stateMachine, assetRetriever, viewport));
+            }
+        }
+    }
+}
