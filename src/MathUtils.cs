@@ -65,7 +65,7 @@ namespace LD38
                 else
                     b += max;
             }
-            while (diff > max / 2);
+            while (Math.Abs(diff) > max / 2);
             
 
             if (!signed)

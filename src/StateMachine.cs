@@ -98,8 +98,7 @@ namespace LD38
         /// </param>
         public void Update(GameTime gameTime)
         {
-            // The dirty flag is not cleared here. Once set, every later Update only runs the top
-            // state.
+            dirty = false;
             foreach (State s in stack)
             {
                 s.Update(gameTime);

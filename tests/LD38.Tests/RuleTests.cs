@@ -1,0 +1,55 @@
+using System;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace LD38.Tests
+{
+    public class RuleTests
+    {
+        [Fact]
+        public void WrappedDistance_IsTheShortWayRoundZero_BothWays()
+        {
+            Assert.Equal(200, MathUtils.GetWrappedDistance(4900, 100, 5000, true));
+            Assert.Equal(-200, MathUtils.GetWrappedDistance(100, 4900, 5000, true));
+        }
+
+        class CountingState : State
+        {
+            public int Updates;
+            public Action OnUpdate;
+
+            public CountingState(StateMachine stateMachine) : base(stateMachine)
+            {
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                Updates++;
+                OnUpdate?.Invoke();
+            }
+        }
+
+        [Fact]
+        public void StateMachine_UpdatesDownToABlockingState_AndStopsWhenTheStackChanges()
+        {
+            StateMachine machine = new StateMachine();
+            CountingState bottom = new CountingState(machine);
+            CountingState top = new CountingState(machine);
+            machine.Change(bottom);
+            machine.Push(top);
+
+            machine.Update(new GameTime());
+            Assert.Equal(1, top.Updates);
+            Assert.Equal(1, bottom.Updates);
+
+            CountingState next = new CountingState(machine);
+            top.OnUpdate = () => machine.Change(next);
+            machine.Update(new GameTime());
+            Assert.Equal(1, bottom.Updates);
+            Assert.Same(next, machine.Peek());
+
+            machine.Update(new GameTime());
+            Assert.Equal(1, next.Updates);
+        }
+    }
+}
