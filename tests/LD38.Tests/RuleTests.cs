@@ -30,7 +30,7 @@ namespace LD38.Tests
         }
 
         [Fact]
-        public void StateMachine_UpdatesDownToABlockingState_AndStopsWhenTheStackChanges()
+        public void StateMachine_UpdatesEachNonBlockingState_AndStopsWhenTheStackChanges()
         {
             StateMachine machine = new StateMachine();
             CountingState bottom = new CountingState(machine);
