@@ -122,12 +122,11 @@ namespace LD38
         /// </param>
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            for (int i = stack.Count - 1; i >= 0; i--)
+            // Starts at the topmost state that blocks drawing, or at the bottom when none does.
+            int bottom = stack.FindIndex(s => s.BlocksDraw);
+            for (int i = bottom < 0 ? stack.Count - 1 : bottom; i >= 0; i--)
             {
                 stack[i].Draw(gameTime, spriteBatch);
-
-                if (stack[i].BlocksDraw)
-                    break;
             }
         }
     }

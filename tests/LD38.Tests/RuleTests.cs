@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace LD38.Tests
@@ -15,7 +16,7 @@ namespace LD38.Tests
 
         class CountingState : State
         {
-            public int Updates;
+            public int Updates, Draws;
             public Action OnUpdate;
 
             public CountingState(StateMachine stateMachine) : base(stateMachine)
@@ -27,10 +28,15 @@ namespace LD38.Tests
                 Updates++;
                 OnUpdate?.Invoke();
             }
+
+            public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
+            {
+                Draws++;
+            }
         }
 
         [Fact]
-        public void StateMachine_UpdatesEachNonBlockingState_AndStopsWhenTheStackChanges()
+        public void StateMachine_UpdatesEachNonBlockingState_StopsWhenTheStackChanges_AndDrawsAboveABlockingState()
         {
             StateMachine machine = new StateMachine();
             CountingState bottom = new CountingState(machine);
@@ -50,6 +56,15 @@ namespace LD38.Tests
 
             machine.Update(new GameTime());
             Assert.Equal(1, next.Updates);
+
+            CountingState blocking = new CountingState(machine) { BlocksDraw = true };
+            CountingState above = new CountingState(machine);
+            machine.Push(blocking);
+            machine.Push(above);
+            machine.Draw(new GameTime(), null);
+            Assert.Equal(0, next.Draws);
+            Assert.Equal(1, blocking.Draws);
+            Assert.Equal(1, above.Draws);
         }
     }
 }
