@@ -128,7 +128,7 @@ namespace LD38
                         entity.Position.X -= (100 * (float)gameTime.ElapsedGameTime.TotalSeconds);
                     }
                 }
-                else
+                else if(Math.Abs(dist) > 100)
                 {
                     // fire if able
                     if (entity.CanFire.HasTicked(gameTime.TotalGameTime))
