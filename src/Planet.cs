@@ -95,7 +95,7 @@ namespace LD38
                 if(e == target)
                 {
                     vec = center;
-                    vec.Y -= 34 * logicalVisualRatio + e.Position.Y;
+                    vec.Y -= 34 * logicalVisualRatio - e.Position.Y;
                 }
                 else
                 {
