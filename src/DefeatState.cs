@@ -11,8 +11,12 @@ namespace LD38
     /// </summary>
     public class DefeatState : ScreenState
     {
+        MouseState previousState;
+        bool pressed;
+
         public DefeatState(StateMachine stateMachine, BundleRetriever assetRetriever, Viewport viewport) : base(stateMachine, assetRetriever, viewport) {
             assets = assetRetriever("menu");
+            previousState = Mouse.GetState();
         }
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
@@ -26,15 +30,19 @@ namespace LD38
         }
 
         /// <summary>
-        /// Any left click held at the moment of update returns to the menu, so a click that is
-        /// still down on entry leaves at once.
+        /// A left click pressed and released here returns to the menu; a press still down on
+        /// entry does not count.
         /// </summary>
         public override void Update(GameTime gameTime)
         {
-            if (Mouse.GetState().LeftButton == ButtonState.Pressed)
+            MouseState mouseState = Mouse.GetState();
+            if (mouseState.LeftButton == ButtonState.Pressed && previousState.LeftButton == ButtonState.Released)
+                pressed = true;
+            if (pressed && mouseState.LeftButton == ButtonState.Released)
             {
                 stateMachine.Change(new MainMenuState(stateMachine, assetRetriever, viewport));
             }
+            previousState = mouseState;
         }
     }
 }

@@ -9,9 +9,13 @@ namespace LD38
     /// </summary>
     public class VictoryState : ScreenState
     {
+        MouseState previousState;
+        bool pressed;
+
         public VictoryState(StateMachine stateMachine, BundleRetriever assetRetriever, Viewport viewport) : base(stateMachine,assetRetriever,viewport)
         {
             assets = assetRetriever("menu");
+            previousState = Mouse.GetState();
         }
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
@@ -24,12 +28,16 @@ namespace LD38
 
         public override void Update(GameTime gameTime)
         {
-            // Checks whether the button is down, not whether it was just pressed. The same held
-            // click could reach the menu on the next frame.
-            if(Mouse.GetState().LeftButton == ButtonState.Pressed)
+            // Only a click pressed and released here counts, so a press held from the match
+            // neither skips this screen nor reaches the menu's buttons.
+            MouseState mouseState = Mouse.GetState();
+            if (mouseState.LeftButton == ButtonState.Pressed && previousState.LeftButton == ButtonState.Released)
+                pressed = true;
+            if(pressed && mouseState.LeftButton == ButtonState.Released)
             {
                 stateMachine.Change(new MainMenuState(stateMachine, assetRetriever, viewport));
             }
+            previousState = mouseState;
         }
     }
 }
