@@ -63,7 +63,7 @@ namespace LD38
             int addAmount = MathUtils.random.Next(2) < 1 ? -1 : 1;
 
             // A fresh random building is created every frame whether or not it gets placed.
-            Building b = MathUtils.random.Next(2) < 1 ? (Building)(new Harvester(planet, assets.GetImage("harvester"), aiTeam)) : (Building)(new Barracks(planet, assets.GetImage("barracks"), aiTeam, assets.GetImage("soldier")));
+            Building b = MathUtils.random.Next(2) < 1 ? new Harvester(planet, assets.GetImage("harvester"), aiTeam) : new Barracks(planet, assets.GetImage("barracks"), aiTeam, assets.GetImage("soldier"));
             
             // If the AI cannot afford the building, the loop runs until it leaves the planet,
             // which takes up to half the circumference in steps.
