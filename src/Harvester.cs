@@ -15,7 +15,7 @@ namespace LD38
 
         public Harvester(Planet planet, Texture2D image, Team team) : base(planet, image, team)
         {
-            addResource = new Cooldown(TimeSpan.FromSeconds(0), .5f);
+            addResource = new Cooldown(TimeSpan.Zero, .5f);
             Health = MaxHealth = 10;
         }
 

@@ -66,7 +66,7 @@ namespace LD38
         {
             Vector2 titlePos = new Vector2((viewport.Width - assets.GetFont("arial32").MeasureString("Polar Opposites!").X) / 2, 100);
             spriteBatch.Begin(SpriteSortMode.Deferred, null, SamplerState.PointClamp);
-            spriteBatch.Draw(assets.GetImage("background"), new Vector2(0,0), Color.White);
+            spriteBatch.Draw(assets.GetImage("background"), Vector2.Zero, Color.White);
             spriteBatch.Draw(assets.GetImage("planet"), planetPos, Color.White);
             spriteBatch.DrawString(assets.GetFont("arial32"), "Polar Opposites!", titlePos, Color.Thistle);
             spriteBatch.End();

@@ -43,10 +43,10 @@ namespace LD38
             slices = new PlanetSlice[20];
 
             // init slices
-            int sLength = Circumference / 20;
+            int sLength = Circumference / slices.Length;
             // Each slice is 250 units long and shifted back half a slice, so slice 0 covers [-125,
             // 125) around the origin.
-            for (int i = 0;i < 20; i++)
+            for (int i = 0;i < slices.Length; i++)
             {
                 slices[i] = new PlanetSlice(i * sLength - sLength / 2, sLength);
             }
@@ -83,7 +83,7 @@ namespace LD38
             // The planet is rotated against the target's position, so the target always stays at
             // the top of the screen.
             float rotation = target == null ? 0 : -(float)(target.Position.X / Circumference * Math.PI * 2);
-            spriteBatch.Draw(planet, new Rectangle(viewport.Width / 2, (viewport.Height + visDiameter) / 2, visDiameter, visDiameter), new Rectangle(0, 0, planet.Width, planet.Height), Color.White, rotation, new Vector2(planet.Width / 2, planet.Height / 2), SpriteEffects.None, 0f);
+            spriteBatch.Draw(planet, new Rectangle(viewport.Width / 2, (viewport.Height + visDiameter) / 2, visDiameter, visDiameter), planet.Bounds, Color.White, rotation, new Vector2(planet.Width / 2, planet.Height / 2), SpriteEffects.None, 0f);
             // this vector2 works for the player only, I don't know why 34 works
             Vector2 center = new Vector2(viewport.Width / 2, viewport.Height / 2);
             foreach (Entity e in entities)

@@ -16,7 +16,7 @@ namespace LD38
         public Soldier(Planet planet, Texture2D image, Team team) : base(planet,image,team)
         {
             // Soldiers fire every 2 seconds, overriding the shared fire cooldown.
-            CanFire = new Cooldown(TimeSpan.FromSeconds(0), 2);
+            CanFire = new Cooldown(TimeSpan.Zero, 2);
             behavior = new StateMachine();
             behavior.Change(new WanderState(behavior,this));
             layer = .9f;
