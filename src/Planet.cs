@@ -144,10 +144,10 @@ namespace LD38
         /// </summary>
         public bool AddBuilding(Building b, float position) // position is leftmost position
         {
-            PlanetSlice locInSlices = GetSliceAt(position);
-            if(locInSlices.Owner == null || locInSlices.Owner.Dead)
+            PlanetSlice slice = GetSliceAt(position);
+            if(slice.Owner == null || slice.Owner.Dead)
             {
-                b.SetSlice(locInSlices);
+                b.SetSlice(slice);
                 if (iterating)
                     queue.Add(b);
                 else
@@ -205,8 +205,8 @@ namespace LD38
 
         public bool IsSliceBuildable(float pos)
         {
-            PlanetSlice ret = GetSliceAt(pos);
-            return ret.Owner == null || ret.Owner.Dead;
+            PlanetSlice slice = GetSliceAt(pos);
+            return slice.Owner == null || slice.Owner.Dead;
         }
 
         public void SetTarget(Entity e)
