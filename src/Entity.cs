@@ -74,7 +74,8 @@ namespace LD38
 
         /// <summary>
         /// Overlap is checked both ways with wrap-around at the circumference, so spans crossing
-        /// the zero point still collide; the entity must also be above the other's height.
+        /// the zero point still collide; the entity must also be lower than the other's top,
+        /// as Y grows downwards.
         /// </summary>
         public bool IsColliding(Entity b)
         {

@@ -24,7 +24,7 @@ namespace LD38
             aiTeam = new Team("AI 1");
             aiTeam.color = Color.Red;
 
-            // Only the player lists the AI as an enemy.
+            // AddEnemy is mutual, so the AI lists the player as an enemy too.
             playerTeam.AddEnemy(aiTeam);
 
             // The AI begins with more ore than the player.
